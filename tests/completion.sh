@@ -18,5 +18,6 @@ ask() {
 
 ask '$abc = 1' '$ab#EOL#'
 grep -q '"CompletionText": "\$abc"' <<<"$reply" && grep -q '"ResultType": "Variable"' <<<"$reply" &&
-  ask 'Get-Chi#EOL#' && grep -q '"CompletionText": "Get-ChildItem"' <<<"$reply"
+  ask 'Get-Chi#EOL#' && grep -q '"CompletionText": "Get-ChildItem"' <<<"$reply" &&
+  { eval "exec ${APP[1]}>&-"; read -t 60 reply <&"${APP[0]}"; (($? == 1)); } # ends at end of input
 if (($? == 0)); then echo "1 passed, 0 failed"; else printf '%s0 passed, 1 failed\n' "$reply"; exit 1; fi

@@ -14,7 +14,8 @@ namespace CompleteInput
             StringBuilder sb = new StringBuilder();
             while (true)
             {
-                string line = Console.ReadLine() ?? String.Empty;
+                string line = Console.ReadLine();
+                if (line == null) return;
                 if (!line.EndsWith("#EOL#", StringComparison.InvariantCulture))
                 {
                     sb.AppendLine(line);
