@@ -4,7 +4,7 @@ set -u
 cd "$(dirname "$0")/.."
 dotnet build src/CompleteInput -nologo -v q || exit 1
 coproc APP { exec dotnet src/CompleteInput/bin/Debug/net10.0/CompleteInput.dll; }
-trap 'kill $APP_PID' EXIT
+trap 'kill ${APP_PID-} 2>/dev/null' EXIT
 
 # Sends its arguments as lines and reads the answer up to its closing "}" line.
 ask() {
